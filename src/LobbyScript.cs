@@ -1,0 +1,177 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using XInputDotNetPure;
+
+/// <summary>
+/// Lobby: A joins a pad's robot, B removes it, and Start marks it ready. Combat begins once at
+/// least two are ready and every joined robot is.
+/// </summary>
+public class LobbyScript : MonoBehaviour
+{
+    /// <summary>
+    /// One ready flag per XInput slot, 0 to 3.
+    /// </summary>
+    bool[] readyCount = new bool[4];
+    public List<RobotClass> playerBots;
+    public List<GameObject> startPositions;
+
+    [SerializeField]
+    CustomScript customization;
+
+
+    public void AdjustCamera()
+    {
+        foreach (RobotClass bot in playerBots)
+        {
+            Camera cam;
+            if (bot.camMenu.gameObject.activeSelf)
+            {
+                cam = bot.camMenu;
+            }
+            else
+            {
+                cam = bot.camBattle;
+            }
+
+            // Viewport rects are normalized with y=0 at the bottom. IDs 0 and 1 take the top
+            // quadrants, 2 and 3 the bottom.
+            if (playerBots.Count >= 3)
+            {
+                switch (bot.PlayerID)
+                {
+                    case 0:
+                        cam.rect = new Rect(0, 0.5f, 0.5f, 0.5f);
+                        break;
+                    case 1:
+                        cam.rect = new Rect(0.5f, 0.5f, 0.5f, 0.5f);
+                        break;
+                    case 2:
+                        cam.rect = new Rect(0f, 0f, 0.5f, 0.5f);
+                        break;
+                    case 3:
+                        cam.rect = new Rect(0.5f, 0f, 0.5f, 0.5f);
+                        break;
+                }
+            }
+            else if (playerBots.Count == 2)
+            {
+                // Two players split horizontally, ID 0 on top and any other ID below.
+                switch (bot.PlayerID)
+                {
+                    case 0:
+                        cam.rect = new Rect(0f, 0.5f, 1f, 0.5f);
+                        break;
+                    default:
+                        cam.rect = new Rect(0f, 0f, 1f, 0.5f);
+                        break;
+                }
+            }
+            else
+            {
+                cam.rect = new Rect(0f, 0f, 1f, 1f);
+            }
+        }
+    }
+
+    public void AddPlayer(int playerID)
+    {
+        GameObject temp = Instantiate(Resources.Load<GameObject>("Skele/RobotRig"));
+        // startPositions must have an entry at this player's ID.
+        temp.transform.position = startPositions[playerID].transform.position;
+        temp.transform.rotation = startPositions[playerID].transform.rotation;
+        temp.GetComponent<RobotClass>().PlayerID = playerID;
+        temp.GetComponent<RobotClass>().Initialize(null);
+        temp.GetComponent<Controls>().enabledControls = false;
+
+        customization.SetRoboPrefab(temp);
+        if (temp.GetComponent<RobotClass>().camMenu != null && temp.GetComponent<RobotClass>().camBattle != null)
+        {
+            temp.GetComponent<RobotClass>().camMenu.gameObject.SetActive(true);
+            temp.GetComponent<RobotClass>().camBattle.gameObject.SetActive(false);
+        }
+
+
+        playerBots.Add(temp.GetComponent<RobotClass>());
+        AdjustCamera();
+    }
+
+    public void RemovePlayer(int playerID)
+    {
+        // The caller must ensure a robot with this ID exists; otherwise the index is -1.
+        int temp = playerBots.IndexOf(playerBots.Where(x => x.PlayerID == playerID).FirstOrDefault());
+        Destroy(playerBots[temp].gameObject);
+        playerBots.RemoveAt(temp);
+        AdjustCamera();
+    }
+
+    public void StartCustom()
+    {
+        
+    }
+
+
+    // Update is called once per frame
+    void Update () {
+        if (readyCount.Where(x => x == true).Count() > 1 && readyCount.Where(x => x == true).Count() >= playerBots.Count)
+        {
+            foreach(RobotClass bot in playerBots)
+            {
+                bot.camMenu.gameObject.SetActive(false);
+                bot.camBattle.gameObject.SetActive(true);
+                bot.GetComponent<Controls>().enabledControls = true;
+                bot.animController.SetTrigger("OnStart");
+            }
+
+            // Hides the lobby UI two levels up. AdjustCamera then lays out the battle cameras just
+            // switched on.
+            transform.parent.parent.gameObject.SetActive(false);
+            AdjustCamera();
+            foreach (RobotClass bot in playerBots)
+            {
+                bot.SetSpeed();
+            }
+
+            RobotClass[] temp = new RobotClass[playerBots.Count];
+            playerBots.CopyTo(temp);
+            RobotClass[] temp2 = new RobotClass[playerBots.Count];
+            playerBots.CopyTo(temp2);
+            // Each manager field gets its own list, so removing a player from one leaves the other
+            // intact.
+            ManagerScriptV2.Instance.activePlayers = temp.ToList();
+            ManagerScriptV2.Instance.inCombat = true;
+            ManagerScriptV2.Instance.timer.gameObject.SetActive(true);
+            ManagerScriptV2.Instance.playerCount = temp2.ToList();
+        }
+        else
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                PlayerIndex indexer = (PlayerIndex)i;
+                var temp = GamePad.GetState(indexer);
+                if (temp.IsConnected)
+                {
+                    // Checked every frame; the existing-robot test keeps a held A from spawning
+                    // duplicates.
+                    if (temp.Buttons.A == ButtonState.Pressed && playerBots.Where(x => x.PlayerID == i).Count() <= 0)
+                    {
+                        AddPlayer(i);
+                    }
+
+                    if (temp.Buttons.B == ButtonState.Pressed && playerBots.Where(x => x.PlayerID == i).Count() > 0)
+                    {
+                        RemovePlayer(i);
+                        // Leaving clears the ready flag, so the start count stays in step with
+                        // joined robots.
+                        readyCount[i] = false;
+                    }
+
+                    if (temp.Buttons.Start == ButtonState.Pressed && playerBots.Where(x => x.PlayerID == i).Count() > 0)
+                    {
+                        readyCount[i] = true;
+                    }
+                }
+            }
+        }
+    }
+}
