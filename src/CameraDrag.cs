@@ -11,7 +11,7 @@ public class CameraDrag : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         localTarget = transform.localPosition;
-        previousPosition = localTarget;
+        previousPosition = followTarget.transform.position;
 	}
 	
 	// Update is called once per frame
