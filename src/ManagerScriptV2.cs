@@ -84,18 +84,19 @@ public class ManagerScriptV2 : MonoBehaviour
     //FIND WINNER
     public int DetermineWinner()
     {
-        int topPerc = 0;
-        if (activePlayers.Count == 1) return playerCount.IndexOf(playerCount.Where(x => x.GetPercentHealth() == (activePlayers[0].GetPercentHealth())).SingleOrDefault());
+        // topPerc is an index into playerCount, as the caller uses it.
+        int topPerc = playerCount.IndexOf(activePlayers[0]);
+        if (activePlayers.Count == 1) return topPerc;
         for (int i = 0; i < activePlayers.Count; i++)
         {
-            if (activePlayers[i].GetPercentHealth() > activePlayers[topPerc].GetPercentHealth())
+            if (activePlayers[i].GetPercentHealth() > playerCount[topPerc].GetPercentHealth())
             {
-                topPerc = playerCount.IndexOf(playerCount.Where(x => x.GetPercentHealth() == (activePlayers[i].GetPercentHealth())).SingleOrDefault());
+                topPerc = playerCount.IndexOf(activePlayers[i]);
             }
         }
         for (int i = 0; i < activePlayers.Count; i++)
         {
-            if (activePlayers[i].GetPercentHealth() == playerCount[topPerc].GetPercentHealth() && i != topPerc)
+            if (activePlayers[i].GetPercentHealth() == playerCount[topPerc].GetPercentHealth() && playerCount.IndexOf(activePlayers[i]) != topPerc)
             {
                 return -1;  //IF false draw
             }

@@ -341,5 +341,6 @@ public class RobotClass : MonoBehaviour
     public void LegsDisable()
     {
         speed /= 2;
+        GetComponent<Movement>().SetSpeed(speed);
     }
 }
