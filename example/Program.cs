@@ -45,6 +45,7 @@ public class Game
     {
         EngineHost.Reset();
         GamePad.UnplugAll();
+        // The game's scenes are number 1; scene 0 is the one a finished match goes back to.
         SceneManager.LoadScene(1);
         var game = new Game();
         if (scene == "wheel")
@@ -155,9 +156,10 @@ public class Game
     {
         DamageClass damage = EngineHost.SceneObjects.Select(go => go.GetComponent<DamageClass>())
             .LastOrDefault(d => d != null && d.robot && d.robot.PlayerID == attackerID && d.GetComponent<Collider>().enabled && !spentBullets.Contains(d));
-        Part_Parent part = Robots.First(r => r.PlayerID == targetID).FindPart(partType);
-        if (damage == null)
-            return $"robot {attackerID} has no active bullet or hitbox";
+        RobotClass target = Robots.FirstOrDefault(r => r.PlayerID == targetID);
+        if (damage == null || target == null)
+            return $"robot {attackerID} has no active bullet or hitbox, or there is no robot {targetID}";
+        Part_Parent part = target.FindPart(partType);
         if (damage.dmgType == DamageClass.DamageType.Ranged)
             spentBullets.Add(damage);
         part.gameObject.SendMessage("OnTriggerEnter", damage.GetComponent<Collider>());

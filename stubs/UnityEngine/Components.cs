@@ -86,8 +86,7 @@ namespace UnityEngine
 
         public static int PropertyToID(string name)
         {
-            lock (ids)
-                return ids.TryGetValue(name, out int id) ? id : ids[name] = ids.Count + 1;
+            return ids.TryGetValue(name, out int id) ? id : ids[name] = ids.Count + 1;
         }
     }
 
