@@ -96,7 +96,7 @@ public class ManagerScriptV2 : MonoBehaviour
         }
         for (int i = 0; i < activePlayers.Count; i++)
         {
-            if (activePlayers[i].GetPercentHealth() == playerCount[topPerc].GetPercentHealth() && playerCount.IndexOf(activePlayers[i]) != topPerc)
+            if (activePlayers[i].GetPercentHealth() == playerCount[topPerc].GetPercentHealth() && activePlayers[i] != playerCount[topPerc])
             {
                 return -1;  //IF false draw
             }
