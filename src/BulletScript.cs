@@ -20,7 +20,7 @@ public class BulletScript : MonoBehaviour {
     {
         if (collision.gameObject.tag == "Obstacle")
         {
-            Destroy(this);
+            Destroy(gameObject);
         }
     }
 

@@ -20,7 +20,7 @@ public class CameraDrag : MonoBehaviour {
 
         // Within 20 units it shifts by the target's last-frame movement. Farther away it eases
         // toward its start by a deltaTime fraction per frame.
-        if ((localTarget - transform.position).magnitude < offset)
+        if ((localTarget - transform.localPosition).magnitude < offset)
         {
             transform.position += -(previousPosition - followTarget.transform.position);
         }

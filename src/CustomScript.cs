@@ -68,7 +68,7 @@ public class CustomScript : MonoBehaviour
     public void GetRobotCount()
     {
         // Part choices are counted from the prefab files in the Core folder.
-        robotCount = Directory.GetFiles(Application.dataPath + "/resources/Core/", "*.prefab", SearchOption.TopDirectoryOnly).Length;
+        robotCount = Resources.LoadAll<GameObject>("Core").Length;
     }
 
     void Initialize()

@@ -203,7 +203,7 @@ public class RobotClass : MonoBehaviour
 			bodyPart.transform.localPosition = new Vector3(0, 0, 0);
 			bodyPart.transform.localRotation = Quaternion.identity;
 			partList.Add(bodyPart.GetComponent<Part_Parent>());
-			if (File.Exists(Application.dataPath + "/resources/" + partPath + "LeftUpperLeg.prefab"))
+			if (Resources.Load(partPath + "LeftUpperLeg") != null)
 			{
 				GameObject leftReplacementDude = (GameObject)Instantiate(Resources.Load(partPath + "LeftUpperLeg"));
 				bodyPart.GetComponent<Part_Parent>().bodyParts.Add(leftReplacementDude);

@@ -31,8 +31,8 @@ public class Start_Game : MonoBehaviour
 			if (sticks[i].Length > 5)
 			{
 				GameObject robot = Instantiate(tempPrefab);
-				robot.transform.position = startPositions[i].transform.position;
-				robot.transform.rotation = startPositions[i].transform.rotation;
+				robot.transform.position = startPositions[playerID].transform.position;
+				robot.transform.rotation = startPositions[playerID].transform.rotation;
 
 				robot.GetComponent<RobotClass>().PlayerID = playerID;
 

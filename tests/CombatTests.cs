@@ -56,6 +56,10 @@ public class CombatTests
         Assert.Equal((start + bot.transform.forward * 5).ToString(), bullet.transform.position.ToString());
         game.Input("wait 5");
         Assert.False(bullet);
+        game.Input("0 RT", "wait 0.1", "0");
+        Bullet().gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = new GameObject("Wall") { tag = "Obstacle" } });
+        game.Input("wait 0.02");
+        Assert.Equal(0, Play.Count("Bullet(Clone)"));
 
         bot.FindWeapon(RightArm).Initialize(15, 1, 4, 0.5f);
         Assert.Equal(4, bot.FindWeapon(RightArm).CurrentAmmo);

@@ -6,10 +6,10 @@ public class SceneTests
     [Fact]
     public void QuickStartGivesEachLongJoystickNameARobot()
     {
-        Game game = Game.Load("quick", "Pad One Controller", "Joy", "Pad Two Controller").Input("wait 0.02");
+        Game game = Game.Load("quick", "Pad One Controller", "Joy", "", "", "Pad Two Controller").Input("wait 0.02");
         RobotClass first = game.Bot(0), second = game.Bot(1);
         Assert.Equal(2, System.Linq.Enumerable.Count(game.Robots));
-        Assert.Equal("(-10.00, 0.00, -10.00)", second.transform.position.ToString());
+        Assert.Equal("(10.00, 0.00, 10.00)", second.transform.position.ToString());
         Assert.Equal(new Rect(0, 0.5f, 1, 0.5f), first.camBattle.rect);
         Assert.Equal(new Rect(0, 0, 1, 0.5f), second.camBattle.rect);
         Assert.True(first.camBattle.enabled);

@@ -31,6 +31,14 @@ namespace UnityEngine
             return asset as T;
         }
 
+        /// <summary>The assets of type T in the folder dataPath/resources/PATH (not its subfolders).</summary>
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            string folder = Path.Combine(Application.dataPath, "resources", path);
+            return !Directory.Exists(folder) ? new T[0] : Directory.GetFiles(folder, "*.prefab")
+                .Select(file => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(file)))).Where(asset => asset != null).ToArray();
+        }
+
         static GameObject Build(JsonElement entry, Transform parent, List<(Component, JsonElement)> pending)
         {
             var go = new GameObject(entry.GetProperty("name").GetString(), Flag(entry, "rect", false), false);
