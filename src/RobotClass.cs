@@ -157,11 +157,11 @@ public class RobotClass : MonoBehaviour
 			bodyPart.transform.localRotation = Quaternion.identity;
 			partList.Add(bodyPart.GetComponent<Part_Parent>());
 			weaponList.Add(bodyPart.GetComponent<WeaponClass>());
-			GameObject obj = (GameObject)Instantiate(Resources.Load(partPath + "UpperArm"));
-			bodyPart.GetComponent<Part_Parent>().bodyParts.Add(obj);
-			obj.transform.SetParent(bones.boneLeftBi);
-			obj.transform.localPosition = new Vector3(0, 0, 0);
-			obj.transform.localRotation = Quaternion.identity;
+			GameObject leftUpperArm = (GameObject)Instantiate(Resources.Load(partPath + "UpperArm"));
+			bodyPart.GetComponent<Part_Parent>().bodyParts.Add(leftUpperArm);
+			leftUpperArm.transform.SetParent(bones.boneLeftBi);
+			leftUpperArm.transform.localPosition = new Vector3(0, 0, 0);
+			leftUpperArm.transform.localRotation = Quaternion.identity;
 			break;
 
 
@@ -180,11 +180,11 @@ public class RobotClass : MonoBehaviour
 			bodyPart.transform.localRotation = Quaternion.identity;
 			partList.Add(bodyPart.GetComponent<Part_Parent>());
 			weaponList.Add(bodyPart.GetComponent<WeaponClass>());
-			GameObject obj2 = (GameObject)Instantiate(Resources.Load(partPath + "UpperArm"));
-			bodyPart.GetComponent<Part_Parent>().bodyParts.Add(obj2);
-			obj2.transform.SetParent(bones.boneRightBi);
-			obj2.transform.localPosition = new Vector3(0, 0, 0);
-			obj2.transform.localRotation = Quaternion.identity;
+			GameObject rightUpperArm = (GameObject)Instantiate(Resources.Load(partPath + "UpperArm"));
+			bodyPart.GetComponent<Part_Parent>().bodyParts.Add(rightUpperArm);
+			rightUpperArm.transform.SetParent(bones.boneRightBi);
+			rightUpperArm.transform.localPosition = new Vector3(0, 0, 0);
+			rightUpperArm.transform.localRotation = Quaternion.identity;
 			break;
 
 
@@ -204,29 +204,29 @@ public class RobotClass : MonoBehaviour
 			partList.Add(bodyPart.GetComponent<Part_Parent>());
 			if (Resources.Load(partPath + "LeftUpperLeg") != null)
 			{
-				GameObject leftReplacementDude = (GameObject)Instantiate(Resources.Load(partPath + "LeftUpperLeg"));
-				bodyPart.GetComponent<Part_Parent>().bodyParts.Add(leftReplacementDude);
-				leftReplacementDude.transform.SetParent(bones.boneLeftThigh);
-				leftReplacementDude.transform.localPosition = new Vector3(0, 0, 0);
-				leftReplacementDude.transform.localRotation = Quaternion.identity;
+				GameObject leftUpperLeg = (GameObject)Instantiate(Resources.Load(partPath + "LeftUpperLeg"));
+				bodyPart.GetComponent<Part_Parent>().bodyParts.Add(leftUpperLeg);
+				leftUpperLeg.transform.SetParent(bones.boneLeftThigh);
+				leftUpperLeg.transform.localPosition = new Vector3(0, 0, 0);
+				leftUpperLeg.transform.localRotation = Quaternion.identity;
 
-				GameObject rightReplacementDude = (GameObject)Instantiate(Resources.Load(partPath + "RightUpperLeg"));
-				bodyPart.GetComponent<Part_Parent>().bodyParts.Add(rightReplacementDude);
-				rightReplacementDude.transform.SetParent(bones.boneRightThigh);
-				rightReplacementDude.transform.localPosition = new Vector3(0, 0, 0);
-				rightReplacementDude.transform.localRotation = Quaternion.identity;
+				GameObject rightUpperLeg = (GameObject)Instantiate(Resources.Load(partPath + "RightUpperLeg"));
+				bodyPart.GetComponent<Part_Parent>().bodyParts.Add(rightUpperLeg);
+				rightUpperLeg.transform.SetParent(bones.boneRightThigh);
+				rightUpperLeg.transform.localPosition = new Vector3(0, 0, 0);
+				rightUpperLeg.transform.localRotation = Quaternion.identity;
 
-				GameObject leftReplacementDude2 = (GameObject)Instantiate(Resources.Load(partPath + "LeftLowerLeg"));
-				bodyPart.GetComponent<Part_Parent>().bodyParts.Add(leftReplacementDude2);
-				leftReplacementDude2.transform.SetParent(bones.boneLeftShin);
-				leftReplacementDude2.transform.localPosition = new Vector3(0, 0, 0);
-				leftReplacementDude2.transform.localRotation = Quaternion.identity;
+				GameObject leftLowerLeg = (GameObject)Instantiate(Resources.Load(partPath + "LeftLowerLeg"));
+				bodyPart.GetComponent<Part_Parent>().bodyParts.Add(leftLowerLeg);
+				leftLowerLeg.transform.SetParent(bones.boneLeftShin);
+				leftLowerLeg.transform.localPosition = new Vector3(0, 0, 0);
+				leftLowerLeg.transform.localRotation = Quaternion.identity;
 
-				GameObject rightReplacementDude2 = (GameObject)Instantiate(Resources.Load(partPath + "RightLowerLeg"));
-				bodyPart.GetComponent<Part_Parent>().bodyParts.Add(rightReplacementDude2);
-				rightReplacementDude2.transform.SetParent(bones.boneRightShin);
-				rightReplacementDude2.transform.localPosition = new Vector3(0, 0, 0);
-				rightReplacementDude2.transform.localRotation = Quaternion.identity;
+				GameObject rightLowerLeg = (GameObject)Instantiate(Resources.Load(partPath + "RightLowerLeg"));
+				bodyPart.GetComponent<Part_Parent>().bodyParts.Add(rightLowerLeg);
+				rightLowerLeg.transform.SetParent(bones.boneRightShin);
+				rightLowerLeg.transform.localPosition = new Vector3(0, 0, 0);
+				rightLowerLeg.transform.localRotation = Quaternion.identity;
 			}
 			break;
         }
