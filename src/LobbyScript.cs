@@ -132,33 +132,28 @@ public class LobbyScript : MonoBehaviour
                 bot.SetSpeed();
             }
 
-            RobotClass[] temp = new RobotClass[playerBots.Count];
-            playerBots.CopyTo(temp);
-            RobotClass[] temp2 = new RobotClass[playerBots.Count];
-            playerBots.CopyTo(temp2);
             // Each manager field gets its own list, so removing a player from one leaves the other
             // intact.
-            ManagerScriptV2.Instance.activePlayers = temp.ToList();
+            ManagerScriptV2.Instance.activePlayers = playerBots.ToList();
             ManagerScriptV2.Instance.inCombat = true;
             ManagerScriptV2.Instance.timer.gameObject.SetActive(true);
-            ManagerScriptV2.Instance.playerCount = temp2.ToList();
+            ManagerScriptV2.Instance.playerCount = playerBots.ToList();
         }
         else
         {
             for (int i = 0; i < 4; i++)
             {
-                PlayerIndex indexer = (PlayerIndex)i;
-                var temp = GamePad.GetState(indexer);
-                if (temp.IsConnected)
+                var state = GamePad.GetState((PlayerIndex)i);
+                if (state.IsConnected)
                 {
                     // Checked every frame; the existing-robot test keeps a held A from spawning
                     // duplicates.
-                    if (temp.Buttons.A == ButtonState.Pressed && playerBots.Where(x => x.PlayerID == i).Count() <= 0)
+                    if (state.Buttons.A == ButtonState.Pressed && playerBots.Where(x => x.PlayerID == i).Count() <= 0)
                     {
                         AddPlayer(i);
                     }
 
-                    if (temp.Buttons.B == ButtonState.Pressed && playerBots.Where(x => x.PlayerID == i).Count() > 0)
+                    if (state.Buttons.B == ButtonState.Pressed && playerBots.Where(x => x.PlayerID == i).Count() > 0)
                     {
                         RemovePlayer(i);
                         // Leaving clears the ready flag, so the start count stays in step with
@@ -166,7 +161,7 @@ public class LobbyScript : MonoBehaviour
                         readyCount[i] = false;
                     }
 
-                    if (temp.Buttons.Start == ButtonState.Pressed && playerBots.Where(x => x.PlayerID == i).Count() > 0)
+                    if (state.Buttons.Start == ButtonState.Pressed && playerBots.Where(x => x.PlayerID == i).Count() > 0)
                     {
                         readyCount[i] = true;
                     }

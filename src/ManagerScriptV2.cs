@@ -29,7 +29,7 @@ public class ManagerScriptV2 : MonoBehaviour
         activePlayers = new List<RobotClass>();
         gameTimer = maxTimer;
         timer.gameObject.SetActive(false);
-        Debug.Log(string.Empty + defeatImg.name);
+        Debug.Log(defeatImg.name);
     }
 
     //REMOVES A PLAYER FROM THE GAME IF THIER CORE IS DESTROYED
@@ -45,7 +45,7 @@ public class ManagerScriptV2 : MonoBehaviour
         if (inCombat)
         {
             gameTimer -= Time.deltaTime;
-            timer.text = string.Empty + System.Math.Round(gameTimer, 2).ToString("0.00");
+            timer.text = System.Math.Round(gameTimer, 2).ToString("0.00");
             if (activePlayers.Count == 1 || gameTimer <= 0) //WINNER CHECK if online players is 1 or GAME TIMER <= 0
             {
                 int winner = DetermineWinner();

@@ -57,15 +57,15 @@ public class Part_Parent : MonoBehaviour
 			currentHealth -= dmg;
 			if (partType == RobotClass.PartType.LeftArm)
 			{
-				robot.GetComponent<Controls>().SetVibration((float)dmg / 10f, 0);
+				robot.GetComponent<Controls>().SetVibration(dmg / 10f, 0);
 			}
 			else if (partType == RobotClass.PartType.RightArm)
 			{
-				robot.GetComponent<Controls>().SetVibration(0, (float)dmg / 10f);
+				robot.GetComponent<Controls>().SetVibration(0, dmg / 10f);
 			}
 			else
 			{
-				robot.GetComponent<Controls>().SetVibration((float)dmg / 15f, (float)dmg / 15f);
+				robot.GetComponent<Controls>().SetVibration(dmg / 15f, dmg / 15f);
 			}
 			if (currentHealth <= 0 && online)
 			{

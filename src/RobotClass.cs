@@ -89,7 +89,7 @@ public class RobotClass : MonoBehaviour
             if (partList.Where(x => x.partType == partToAdd).Count() > 0)
                 RemovePart(partToAdd);
 
-        string partPath = string.Empty, partObject = string.Empty;
+        string partPath = string.Empty;
         GameObject bodyPart;
 
         if (partList == null)
@@ -131,7 +131,7 @@ public class RobotClass : MonoBehaviour
 				GetComponent<Controls>().enabledControls = false;
 				ManagerScriptV2.Instance.PlayerOffline(playerID);
 				animController.SetTrigger("OnDeath");
-				GameObject explode = Instantiate(explosionPrefab, transform.position, transform.rotation);
+				Instantiate(explosionPrefab, transform.position, transform.rotation);
 				GetComponent<Movement>().setRotation(Vector2.zero);
 				GetComponent<Movement>().SetMovement(Vector3.zero);
 				Instantiate(partMalfunctionPrefab, bodyPart.transform.position, bodyPart.transform.rotation);
@@ -321,15 +321,13 @@ public class RobotClass : MonoBehaviour
     {
         if (partList == null)
             return null;
-        Part_Parent partOut = partList.Where(x => x.partType == partType).FirstOrDefault();
-        return partOut;
+        return partList.Where(x => x.partType == partType).FirstOrDefault();
     }
     public WeaponClass FindWeapon(PartType partType)
     {
         if (weaponList == null)
             return null;
-        WeaponClass weaponOut = weaponList.Where(x => x.part.partType == partType).FirstOrDefault();
-        return weaponOut;
+        return weaponList.Where(x => x.part.partType == partType).FirstOrDefault();
     }
 
     public void HeadDisabled()

@@ -57,7 +57,7 @@ public class WeaponClass : MonoBehaviour
     {
         currentAmmo = clipSize;
         // Give a child DamageClass its owner robot.
-        if((gameObject.GetComponentInChildren<DamageClass>()))
+        if (gameObject.GetComponentInChildren<DamageClass>())
         {
             gameObject.GetComponentInChildren<DamageClass>().robot = part.robot;
         }
