@@ -113,7 +113,7 @@ public class Controls : MonoBehaviour {
         }
 
         Vector3 movementVector = Vector3.zero;
-        Vector2 rotationVECTOR = Vector2.zero;
+        Vector2 rotationVector = Vector2.zero;
         if (enabledControls)
         { 
             if (playerIndexSet)
@@ -168,12 +168,12 @@ public class Controls : MonoBehaviour {
 
                 if (Mathf.Abs(state.ThumbSticks.Right.X) >= 0.05f)
                 {
-                    rotationVECTOR.x = state.ThumbSticks.Right.X;
+                    rotationVector.x = state.ThumbSticks.Right.X;
                 }
 
                 if (Mathf.Abs(state.ThumbSticks.Right.Y) >= 0.05f)
                 {
-                    rotationVECTOR.y = state.ThumbSticks.Right.Y;
+                    rotationVector.y = state.ThumbSticks.Right.Y;
                 }
 
                 if (state.Buttons.Start == ButtonState.Pressed)
@@ -209,7 +209,7 @@ public class Controls : MonoBehaviour {
             // MOVEMENT
             movement.SetMovement(movementVector);
             // ROTATION
-            movement.setRotation(rotationVECTOR);
+            movement.setRotation(rotationVector);
 
         }
         else if(robot.camMenu.gameObject.activeSelf && playerIndexSet)

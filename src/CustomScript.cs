@@ -142,9 +142,9 @@ public class CustomScript : MonoBehaviour
     }
 
 
-    public void SetRoboPrefab(GameObject temp)
+    public void SetRoboPrefab(GameObject robot)
     {
-        robotPrefab = temp;
+        robotPrefab = robot;
     }
 
 }

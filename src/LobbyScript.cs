@@ -12,7 +12,7 @@ public class LobbyScript : MonoBehaviour
     /// <summary>
     /// One ready flag per XInput slot, 0 to 3.
     /// </summary>
-    bool[] readyCount = new bool[4];
+    bool[] readyFlags = new bool[4];
     public List<RobotClass> playerBots;
     public List<GameObject> startPositions;
 
@@ -76,32 +76,32 @@ public class LobbyScript : MonoBehaviour
 
     public void AddPlayer(int playerID)
     {
-        GameObject temp = Instantiate(Resources.Load<GameObject>("Skele/RobotRig"));
+        GameObject robot = Instantiate(Resources.Load<GameObject>("Skele/RobotRig"));
         // startPositions must have an entry at this player's ID.
-        temp.transform.position = startPositions[playerID].transform.position;
-        temp.transform.rotation = startPositions[playerID].transform.rotation;
-        temp.GetComponent<RobotClass>().PlayerID = playerID;
-        temp.GetComponent<RobotClass>().Initialize(null);
-        temp.GetComponent<Controls>().enabledControls = false;
+        robot.transform.position = startPositions[playerID].transform.position;
+        robot.transform.rotation = startPositions[playerID].transform.rotation;
+        robot.GetComponent<RobotClass>().PlayerID = playerID;
+        robot.GetComponent<RobotClass>().Initialize(null);
+        robot.GetComponent<Controls>().enabledControls = false;
 
-        customization.SetRoboPrefab(temp);
-        if (temp.GetComponent<RobotClass>().camMenu != null && temp.GetComponent<RobotClass>().camBattle != null)
+        customization.SetRoboPrefab(robot);
+        if (robot.GetComponent<RobotClass>().camMenu != null && robot.GetComponent<RobotClass>().camBattle != null)
         {
-            temp.GetComponent<RobotClass>().camMenu.gameObject.SetActive(true);
-            temp.GetComponent<RobotClass>().camBattle.gameObject.SetActive(false);
+            robot.GetComponent<RobotClass>().camMenu.gameObject.SetActive(true);
+            robot.GetComponent<RobotClass>().camBattle.gameObject.SetActive(false);
         }
 
 
-        playerBots.Add(temp.GetComponent<RobotClass>());
+        playerBots.Add(robot.GetComponent<RobotClass>());
         AdjustCamera();
     }
 
     public void RemovePlayer(int playerID)
     {
         // The caller must ensure a robot with this ID exists; otherwise the index is -1.
-        int temp = playerBots.IndexOf(playerBots.Where(x => x.PlayerID == playerID).FirstOrDefault());
-        Destroy(playerBots[temp].gameObject);
-        playerBots.RemoveAt(temp);
+        int index = playerBots.IndexOf(playerBots.Where(x => x.PlayerID == playerID).FirstOrDefault());
+        Destroy(playerBots[index].gameObject);
+        playerBots.RemoveAt(index);
         AdjustCamera();
     }
 
@@ -113,7 +113,7 @@ public class LobbyScript : MonoBehaviour
 
     // Update is called once per frame
     void Update () {
-        if (readyCount.Where(x => x == true).Count() > 1 && readyCount.Where(x => x == true).Count() >= playerBots.Count)
+        if (readyFlags.Where(x => x == true).Count() > 1 && readyFlags.Where(x => x == true).Count() >= playerBots.Count)
         {
             foreach(RobotClass bot in playerBots)
             {
@@ -158,12 +158,12 @@ public class LobbyScript : MonoBehaviour
                         RemovePlayer(i);
                         // Leaving clears the ready flag, so the start count stays in step with
                         // joined robots.
-                        readyCount[i] = false;
+                        readyFlags[i] = false;
                     }
 
                     if (state.Buttons.Start == ButtonState.Pressed && playerBots.Where(x => x.PlayerID == i).Count() > 0)
                     {
-                        readyCount[i] = true;
+                        readyFlags[i] = true;
                     }
                 }
             }

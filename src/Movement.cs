@@ -8,7 +8,7 @@ public class Movement : MonoBehaviour
     private float movSpeed;
     private float rotSpeed;
     private Vector3 movement;
-    private Vector2 camreaMove;
+    private Vector2 cameraMove;
     private float boostTimer;
     private const float BOOST_RESET_TIME = 1f;
 
@@ -28,7 +28,7 @@ public class Movement : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.Rotate(Vector3.up, (camreaMove.x * rotSpeed));
+        transform.Rotate(Vector3.up, (cameraMove.x * rotSpeed));
         if (boostTimer > 0)
         {
             boostTimer -= Time.deltaTime;
@@ -41,7 +41,7 @@ public class Movement : MonoBehaviour
     }
     public void setRotation(Vector2 rot)
     {
-        camreaMove = rot;
+        cameraMove = rot;
     }
     public void Boost()
     {
