@@ -48,7 +48,7 @@ public class Movement : MonoBehaviour
         if (boostTimer <= 0.0f)
         {
             robotBody.GetComponent<RobotClass>().BoostEffect();
-            robotBody.AddForce(movement * (movSpeed / 70) * 150, ForceMode.Impulse);
+            robotBody.AddForce(movement * (movSpeed / 70) * BOOST_SPEED, ForceMode.Impulse);
             boostTimer = BOOST_RESET_TIME;
         }
     }
