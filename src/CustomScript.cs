@@ -72,7 +72,7 @@ public class CustomScript : MonoBehaviour
 
     void Initialize()
     {
-        robotPrefab = Instantiate(Resources.Load("Skele / RobotRig")) as GameObject;
+        robotPrefab = Instantiate(Resources.Load("Skele/RobotRig")) as GameObject;
         robotPrefab.transform.position = startPosition.position;
         robotPrefab.transform.rotation = startPosition.rotation;
         if (robotPrefab.GetComponent<RobotClass>().camBattle != null)
